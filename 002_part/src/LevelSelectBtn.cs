@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class LevelSelectBtn : MonoBehaviour {
+	[SerializeField]
+	private int LevelNumber;
+	private Button LevelBtn;
+
+	// Use this for initialization
+	void Start () {
+		LevelBtn = GetComponent<Button> ();
+
+		// A missing key reads as 0, so levels 1 and 2 stay playable; level N unlocks once the
+		// stored value reaches N-2.
+		if (PlayerPrefs.GetInt ("LevelNumber") + 1 < LevelNumber) {
+			LevelBtn.interactable = false;
+		}
+	}
+
+	void OnEnable() {
+		// Highlights the level right after the last beaten one.
+		if (PlayerPrefs.GetInt ("LevelNumber") == LevelNumber - 1) {
+			GetComponent<Image> ().color = new Color (1, 1, 0.4f, 1);
+		} else {
+			GetComponent<Image> ().color = Color.white;
+		}
+	}
+}
