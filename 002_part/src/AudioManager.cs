@@ -36,11 +36,9 @@ public class AudioManager : MonoBehaviour
 	{
 		_audio.PlayOneShot (MenuButtonSnd, 0.5f);
 	}
-	/// <summary>
-	/// Has an empty body, so mission start plays no sound.
-	/// </summary>
 	public void MissionStart()
 	{
+		_audio.PlayOneShot (MissionStartSnd, 0.5f);
 	}
 
 

@@ -11,8 +11,8 @@ public class LevelSelectBtn : MonoBehaviour {
 	void Start () {
 		LevelBtn = GetComponent<Button> ();
 
-		// A missing key reads as 0, so levels 1 and 2 stay playable; level N unlocks once the
-		// stored value reaches N-2.
+		// A missing key reads as 0, so level 1 stays playable; level N unlocks once the
+		// stored value reaches N-1.
 		if (PlayerPrefs.GetInt ("LevelNumber") + 1 < LevelNumber) {
 			LevelBtn.interactable = false;
 		}
