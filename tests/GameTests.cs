@@ -35,6 +35,12 @@ public class GameTests
 		PlayerPrefs.SetInt ("LevelNumber", 1);
 		Assert.Contains ("levels 1:open 2:highlighted 3:locked", Start (file));
 		Assert.StartsWith ("InGameBar", Play ("level 2"));
+		Play ("finish");
+		var menu = GameObject.Find ("Canvas").GetComponentsInChildren<LevelSelectBtn> ()[0].transform.parent.gameObject;
+		menu.SetActive (true);
+		var s = Play ("level 3");
+		Assert.StartsWith ("InGameBar", s);
+		Assert.Contains ("levels 1:open 2:open 3:highlighted", s);
 	}
 
 	[Fact]

@@ -5,10 +5,13 @@ public class Coin : MonoBehaviour
 	[SerializeField]
 	private GameObject CoinFx;
 
+	bool isCollected;
+
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if (other.gameObject.tag == "Player"||other.gameObject.tag=="Tire")
+		if (!isCollected&&(other.gameObject.tag == "Player"||other.gameObject.tag=="Tire"))
 		{
+			isCollected = true;
 			// Each coin adds 1 to the saved total; the car body and the tires can both trigger it.
 			PlayerPrefs.SetInt ("MyCoin", PlayerPrefs.GetInt ("MyCoin") + 1);
 			//Coin Fx
@@ -17,7 +20,7 @@ public class Coin : MonoBehaviour
 
 			//Audio
 			GameObject.FindWithTag ("Audio").GetComponent<AudioManager> ().GetMoney ();
-			// Destroying the coin at once stops a second collider from counting it again.
+			// Destroy waits for the frame's end, so isCollected stops a second collider from counting it again.
 			Destroy (this.gameObject);
 		}
 
