@@ -17,7 +17,7 @@ public class CameraFollow : MonoBehaviour
 	public float YVelocity;
 
 	private Vector3 _smoothDampVelocity;
-	private float Zpos,PlayerHight;
+	private float Zpos,PlayerHeight;
 	private Camera Cam;
 
 	void Start()
@@ -47,13 +47,13 @@ public class CameraFollow : MonoBehaviour
 			if (target.position.y>1) 
 			{
 				// Zoom grows with height above 1; at y = 6 the target size is 7.5 + 2 = 9.5.
-				PlayerHight = target.position.y/3;
+				PlayerHeight = target.position.y/3;
 			} 
 			else 
 			{
-				PlayerHight=0;
+				PlayerHeight=0;
 			}
-			Cam.orthographicSize=Mathf.Lerp(Cam.orthographicSize,FirstOrthographicSize+PlayerHight,smoothZoom*Time.fixedDeltaTime);
+			Cam.orthographicSize=Mathf.Lerp(Cam.orthographicSize,FirstOrthographicSize+PlayerHeight,smoothZoom*Time.fixedDeltaTime);
 
 			//Max orthographic
 			if(Cam.orthographicSize>12)

@@ -79,18 +79,18 @@ public class CarPlayer : MonoBehaviour
 		Transform[] arr = Driver.GetComponentsInChildren<Transform>();
 		// Captured once at Start; ResetCar assumes the driver hierarchy keeps the same child count
 		// and order.
-		DreiverPos = new Vector3[arr.Length];
-		DreiverRot = new Vector3[arr.Length];
+		DriverPos = new Vector3[arr.Length];
+		DriverRot = new Vector3[arr.Length];
 	
 		for (int i = 0; i < arr.Length; i++) 
 		{
-			DreiverPos [i] = arr [i].localPosition;
-			DreiverRot [i] = arr [i].localEulerAngles;
+			DriverPos [i] = arr [i].localPosition;
+			DriverRot [i] = arr [i].localEulerAngles;
 		}
 	
 	}
 
-	private Vector3[] DreiverPos,DreiverRot;
+	private Vector3[] DriverPos,DriverRot;
 
 	void Update()
 	{
@@ -235,7 +235,7 @@ public class CarPlayer : MonoBehaviour
 
 		gameManager.MissionLose();
 
-		StartCoroutine (VolFaid ());
+		StartCoroutine (VolumeFade ());
 
 		//Enable Driver
 		for (int i = 0; i < DriverColliders.Length; i++) 
@@ -262,7 +262,7 @@ public class CarPlayer : MonoBehaviour
 		_carTires [1].gameObject.GetComponent<CarTire> ().StopEffect ();
 
 	}
-	IEnumerator VolFaid()
+	IEnumerator VolumeFade()
 	{
 		yield return new WaitForSeconds (0.5f);
 		// Fades the car audio in steps of 0.05 per frame after a half-second delay.
@@ -328,8 +328,8 @@ public class CarPlayer : MonoBehaviour
 		Transform[] arr = Driver.GetComponentsInChildren<Transform>();
 		for (int i = 0; i < arr.Length; i++) 
 		{
-			arr [i].localPosition = DreiverPos [i];
-			arr [i].localEulerAngles = DreiverRot [i];
+			arr [i].localPosition = DriverPos [i];
+			arr [i].localEulerAngles = DriverRot [i];
 		}
 
 	}
