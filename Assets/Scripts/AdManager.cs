@@ -43,7 +43,7 @@ public class AdManager : MonoBehaviour
 			// skipped or failed views give nothing.
 			options.resultCallback = (result) =>
 			{
-				if (result.ToString() == "Finished")
+				if (result == ShowResult.Finished)
 				{
 						// Type 1 adds 20 coins; any other value adds 10 jumps.
 						if (type == 1) 

@@ -258,8 +258,8 @@ public class CarPlayer : MonoBehaviour
 			hJoints [j].enabled = true;
 		}
 
-		_carTires [0].gameObject.GetComponent<CarTire> ().StopEffect ();
-		_carTires [1].gameObject.GetComponent<CarTire> ().StopEffect ();
+		_carTires [0].StopEffect ();
+		_carTires [1].StopEffect ();
 
 	}
 	IEnumerator VolumeFade()
